@@ -294,14 +294,23 @@ namespace MapMaker_StrategicAdvantage
         {
 
             // The file is a header line "columns rows location mapsize" followed by one row of
-            // cell tokens per line. Line breaks become spaces so that all tokens land in one
-            // array, and the cells start at index 4.
+            // cell tokens per line. Line breaks (CR LF or LF alone) and spaces all separate
+            // tokens, so that all tokens land in one array, and the cells start at index 4.
             inin = inin.Replace("\r\n", " ");
             
-            string[] output = inin.Split(' ');
+            string[] output = inin.Split(new char[] { ' ', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
-            coltemp = int.Parse(output[0]);
-            rowtemp = int.Parse(output[1]);
+            // A file that is not a map of 1 to 30 columns and rows with a token for every cell is
+            // refused, and the grid stays as it was.
+            int columns, rows;
+            if (output.Length < 4 || !int.TryParse(output[0], out columns) || !int.TryParse(output[1], out rows) ||
+                columns < 1 || columns > MAXC || rows < 1 || rows > MAXR || output.Length < 4 + columns * rows)
+            {
+                MessageBox.Show("This file is not a map.", "Import");
+                return;
+            }
+            coltemp = columns;
+            rowtemp = rows;
             locationS = output[2];
             mapsizeS = output[3];
 
