@@ -35,7 +35,7 @@ namespace MapMaker_StrategicAdvantage
         private string locationS, mapsizeS;
 
         
-        private string inin, outout;
+        private string importText, exportText;
 
         private Rectangle[] rect = new Rectangle[MAX];
         private ControlPoint[] CP = new ControlPoint[MAX];
@@ -179,9 +179,9 @@ namespace MapMaker_StrategicAdvantage
 
                 using (StreamReader sr = new StreamReader(filename))
                 {
-                    inin = sr.ReadToEnd();
+                    importText = sr.ReadToEnd();
                 }
-                texttext.Text = inin;
+                textBox.Text = importText;
                 makeMap(sender, e);
             }
         }
@@ -196,7 +196,7 @@ namespace MapMaker_StrategicAdvantage
             rowBox.SelectedIndex = rowtemp - 1;
             
             // The header uses the same four fields, in the same order, that makeMap reads back.
-            outout = columnBox.Text + " " + rowBox.Text + " " + locationS + " " + mapsizeS + "\r\n";
+            exportText = columnBox.Text + " " + rowBox.Text + " " + locationS + " " + mapsizeS + "\r\n";
 
 
             for (int i = 0; i < row; i++)
@@ -204,31 +204,31 @@ namespace MapMaker_StrategicAdvantage
                 for (int j = 0; j < col; j++)
                 {
                     temp = i * col + j;
-                    outout += textmap[CP[temp].type];
+                    exportText += textmap[CP[temp].type];
 
-                    if (j < col - 1) outout += " ";
+                    if (j < col - 1) exportText += " ";
 
                 }
-                if (i < row - 1)  outout += "\r\n";
+                if (i < row - 1)  exportText += "\r\n";
             }
 
-            texttext.Text = outout;
+            textBox.Text = exportText;
            
-            Microsoft.Win32.SaveFileDialog ofd = new Microsoft.Win32.SaveFileDialog();
-            ofd.FileName = "New Map";
-            ofd.DefaultExt = ".txt";
-            ofd.Filter = "Text documents (.txt)|*.txt";
+            Microsoft.Win32.SaveFileDialog sfd = new Microsoft.Win32.SaveFileDialog();
+            sfd.FileName = "New Map";
+            sfd.DefaultExt = ".txt";
+            sfd.Filter = "Text documents (.txt)|*.txt";
 
-            bool? result = ofd.ShowDialog();
+            bool? result = sfd.ShowDialog();
             string filename;
 
             if (result == true)
             {
-                filename = ofd.FileName;
+                filename = sfd.FileName;
 
-                using (StreamWriter InputBox = new StreamWriter(filename, false))
+                using (StreamWriter sw = new StreamWriter(filename, false))
                 {
-                    InputBox.WriteLine(outout);
+                    sw.WriteLine(exportText);
 
                 }
             }
@@ -296,23 +296,23 @@ namespace MapMaker_StrategicAdvantage
             // The file is a header line "columns rows location mapsize" followed by one row of
             // cell tokens per line. Line breaks (CR LF or LF alone) and spaces all separate
             // tokens, so that all tokens land in one array, and the cells start at index 4.
-            inin = inin.Replace("\r\n", " ");
+            importText = importText.Replace("\r\n", " ");
             
-            string[] output = inin.Split(new char[] { ' ', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] tokens = importText.Split(new char[] { ' ', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
             // A file that is not a map of 1 to 30 columns and rows with a token for every cell is
             // refused, and the grid stays as it was.
             int columns, rows;
-            if (output.Length < 4 || !int.TryParse(output[0], out columns) || !int.TryParse(output[1], out rows) ||
-                columns < 1 || columns > MAXC || rows < 1 || rows > MAXR || output.Length < 4 + columns * rows)
+            if (tokens.Length < 4 || !int.TryParse(tokens[0], out columns) || !int.TryParse(tokens[1], out rows) ||
+                columns < 1 || columns > MAXC || rows < 1 || rows > MAXR || tokens.Length < 4 + columns * rows)
             {
                 MessageBox.Show("This file is not a map.", "Import");
                 return;
             }
             coltemp = columns;
             rowtemp = rows;
-            locationS = output[2];
-            mapsizeS = output[3];
+            locationS = tokens[2];
+            mapsizeS = tokens[3];
 
             columnBox.SelectedIndex = coltemp - 1;
             rowBox.SelectedIndex = rowtemp - 1;
@@ -327,7 +327,7 @@ namespace MapMaker_StrategicAdvantage
             {
                 // Cells are read in row-major order, the same order export writes them. With 3
                 // columns, token 4 + 5 is row 1, column 2.
-                CP[i].type = getType(output[i + 4]);
+                CP[i].type = getType(tokens[i + 4]);
                 colorrect(i);
             }
         }
