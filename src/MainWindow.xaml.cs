@@ -26,7 +26,7 @@ namespace MapMaker_StrategicAdvantage
 
         private int painterInt;
         
-        private int col, row, coltemp, rowtemp, temp;
+        private int col, row, coltemp, rowtemp, cell;
         /// <summary>
         /// A type n is written as the digit n followed by "0". getType maps these back, so the
         /// index here and the type value must stay in step.
@@ -46,7 +46,7 @@ namespace MapMaker_StrategicAdvantage
             painterInt = 0;
             col = 1;
             row = 1;
-            temp = 1;
+            cell = 1;
             locationS = "Woodland";
             mapsizeS = "Small";
 
@@ -127,7 +127,7 @@ namespace MapMaker_StrategicAdvantage
                     // CP is an array of structs, so this assignment changes the stored element in
                     // place.
                     CP[i].type = painterInt;
-                    colorrect(i);
+                    colorRect(i);
                 }
         }
 
@@ -146,20 +146,20 @@ namespace MapMaker_StrategicAdvantage
                 {
                     // Cells are stored row-major. With 5 columns, row 2 and column 3 give index
                     // 13.
-                    temp = i * col + j;
+                    cell = i * col + j;
 
                     // Cells are 15 px squares on a 16 px pitch, leaving a 1 px gap. The centre
                     // uses integer size / 2 = 7, so column 2 has its centre at x = 39.
-                    CP[temp].point.X = j * 16 + size / 2;
-                    CP[temp].point.Y = i * 16 + size / 2;
+                    CP[cell].point.X = j * 16 + size / 2;
+                    CP[cell].point.Y = i * 16 + size / 2;
 
                     // A new grid is filled with whatever paint is currently selected, not always
                     // ground.
-                    colorNEW(temp);
+                    colorNew(cell);
 
-                    canvasBox.Children.Add(rect[temp]);
-                    Canvas.SetLeft(rect[temp], j * 16);
-                    Canvas.SetTop(rect[temp], i * 16);
+                    canvasBox.Children.Add(rect[cell]);
+                    Canvas.SetLeft(rect[cell], j * 16);
+                    Canvas.SetTop(rect[cell], i * 16);
                 }
         }
 
@@ -203,8 +203,8 @@ namespace MapMaker_StrategicAdvantage
             {
                 for (int j = 0; j < col; j++)
                 {
-                    temp = i * col + j;
-                    exportText += textmap[CP[temp].type];
+                    cell = i * col + j;
+                    exportText += textmap[CP[cell].type];
 
                     if (j < col - 1) exportText += " ";
 
@@ -234,13 +234,13 @@ namespace MapMaker_StrategicAdvantage
             }
         }
 
-        private void colorNEW(int i)
+        private void colorNew(int i)
         {
             CP[i].type = painterInt;
-            colorrect(i);
+            colorRect(i);
         }
 
-        private void colorrect(int i)
+        private void colorRect(int i)
         {
             if (CP[i].type == 0) rect[i].Fill = Brushes.BurlyWood;
 
@@ -328,7 +328,7 @@ namespace MapMaker_StrategicAdvantage
                 // Cells are read in row-major order, the same order export writes them. With 3
                 // columns, token 4 + 5 is row 1, column 2.
                 CP[i].type = getType(tokens[i + 4]);
-                colorrect(i);
+                colorRect(i);
             }
         }
     }
