@@ -170,14 +170,9 @@ namespace MapMaker_StrategicAdvantage
             ofd.DefaultExt = ".txt";
             ofd.Filter = "Text documents (.txt)|*.txt";
 
-            bool? result = ofd.ShowDialog();
-            string filename;
-
-            if (result == true)
+            if (ofd.ShowDialog() == true)
             {
-                filename = ofd.FileName;
-
-                using (StreamReader sr = new StreamReader(filename))
+                using (StreamReader sr = new StreamReader(ofd.FileName))
                 {
                     importText = sr.ReadToEnd();
                 }
@@ -219,14 +214,9 @@ namespace MapMaker_StrategicAdvantage
             sfd.DefaultExt = ".txt";
             sfd.Filter = "Text documents (.txt)|*.txt";
 
-            bool? result = sfd.ShowDialog();
-            string filename;
-
-            if (result == true)
+            if (sfd.ShowDialog() == true)
             {
-                filename = sfd.FileName;
-
-                using (StreamWriter sw = new StreamWriter(filename, false))
+                using (StreamWriter sw = new StreamWriter(sfd.FileName, false))
                 {
                     sw.WriteLine(exportText);
 
