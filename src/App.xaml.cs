@@ -5,9 +5,6 @@ namespace MapMaker_StrategicAdvantage
     /// <summary>
     /// Interaction logic for App.xaml
     /// </summary>
-    /// 
-
-
     public partial class App : Application
     {
     }

@@ -12,8 +12,6 @@ namespace MapMaker_StrategicAdvantage
     /// <summary>
     /// Interaction logic for MainWindow.xaml
     /// </summary>
-    /// 
-    
     public partial class MainWindow : Window
     {
         private const int MAXC = 30;
