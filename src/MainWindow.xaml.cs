@@ -284,8 +284,6 @@ namespace MapMaker_StrategicAdvantage
             // The file is a header line "columns rows location mapsize" followed by one row of
             // cell tokens per line. Line breaks (CR LF or LF alone) and spaces all separate
             // tokens, so that all tokens land in one array, and the cells start at index 4.
-            importText = importText.Replace("\r\n", " ");
-            
             string[] tokens = importText.Split(new char[] { ' ', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
             // A file that is not a map of 1 to 30 columns and rows with a token for every cell is
